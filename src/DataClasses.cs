@@ -1,3 +1,32 @@
+/// <summary>
+/// Storage builds its keys from these names; all counts every match.
+/// </summary>
+public enum GameMode
+{
+    easy,
+    medium,
+    hard,
+    extreme,
+    player,
+    all
+}
+
+/// <summary>
+/// Data calls the other side opponent and GameManager calls it pc: one side under two names.
+/// </summary>
+public enum GamePlayer
+{
+    player,
+    pc,
+    opponent = pc
+}
+
+public enum AchievementType
+{
+    games,
+    victory
+}
+
 public class Achievement
 {
     public int id;
