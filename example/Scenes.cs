@@ -224,7 +224,7 @@ public static class Scenes
         Label("Score", "", item);
         Make("Image", item).AddComponent<Image>();
         GameObject completed = Make("Completed", item);
-        Make("PanelCompleted", completed).AddComponent<Animation>();
+        Label("PanelCompleted", "COMPLETED", completed).gameObject.AddComponent<Animation>();
         completed.SetActive(false);
         Host.Prefab(item);
         return item;

@@ -131,8 +131,12 @@ namespace UnityEngine
     /// </summary>
     public static class PlayerPrefs
     {
-        static readonly string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity-stand-in", "playerprefs.json");
         static Dictionary<string, string> values;
+
+        static string path
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "unity-stand-in", "playerprefs.json"); }
+        }
 
         static Dictionary<string, string> Values
         {
