@@ -115,6 +115,14 @@ public abstract class GameTest : IDisposable
         Assert.Equal("GameoverScene", Host.scene);
     }
 
+    protected static void AddVictories(GameMode mode, int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            Storage.AddVictory(mode);
+        }
+    }
+
     protected static int Count(string text, string part)
     {
         return text.Split(part).Length - 1;

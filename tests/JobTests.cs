@@ -53,10 +53,7 @@ public class JobTests : GameTest
     [Fact]
     public void Job04_LockedModesShowTheirRequirementAndProgress()
     {
-        for (int i = 0; i < 3; i++)
-        {
-            Storage.AddVictory(GameMode.easy);
-        }
+        AddVictories(GameMode.easy, 3);
         Tap("Play");
         Assert.Contains("[Easy]\n[Medium] (off)\n[Hard] (off)\n[Extreme] (off)\n[TwoPlayers] (off)\n", Screen);
 
@@ -73,10 +70,7 @@ public class JobTests : GameTest
     [Fact]
     public void Job05_AnEarnedModeIsStoredAfterTheRewardedVideoAndNotAfterClosingThePanel()
     {
-        for (int i = 0; i < 5; i++)
-        {
-            Storage.AddVictory(GameMode.easy);
-        }
+        AddVictories(GameMode.easy, 5);
         Tap("Play");
         Tap("Medium");
         Tap("CloseVideo");
@@ -149,10 +143,7 @@ public class JobTests : GameTest
     public void Job09_GameoverCountsTheMatchShowsEachNewAchievementInTurnAndReportsTheScore()
     {
         Tap("Leaderboard");
-        for (int i = 0; i < 9; i++)
-        {
-            Storage.AddVictory(GameMode.easy);
-        }
+        AddVictories(GameMode.easy, 9);
         Data.mode = GameMode.easy;
         Data.winner = GamePlayer.player;
 
@@ -228,10 +219,7 @@ public class JobTests : GameTest
 
         SetPlatform("Android");
         Storage.SetNoShowTutorial(true);
-        for (int i = 0; i < 5; i++)
-        {
-            Storage.AddVictory(GameMode.easy);
-        }
+        AddVictories(GameMode.easy, 5);
         Tap("Play");
         Tap("Medium");
         Assert.True(Storage.GetModeUnlock(GameMode.medium));

@@ -22,6 +22,8 @@ public class RuleTests : GameTest
     [InlineData(new[] { 1, 1, 5, 0 }, 2, 4)]
     // four-line: {1, 1, 3, 5} cuts the largest to 3
     [InlineData(new[] { 1, 1, 3, 5 }, 3, 2)]
+    // four-line gives no move on {1, 2, 4, 4}; data.json takes 1 from the row of 2
+    [InlineData(new[] { 1, 2, 4, 4 }, 1, 1)]
     public void PcRules_GiveTheirMoveOrFallThrough(int[] counts, int row, int count)
     {
         Move move = PcAI.MovePC(GameMode.extreme, counts);
@@ -82,10 +84,7 @@ public class RuleTests : GameTest
     [Fact]
     public void Modes_OpenExactlyAtTheRequirementAndAMetOneShowsNoInfo()
     {
-        for (int i = 0; i < 4; i++)
-        {
-            Storage.AddVictory(GameMode.easy);
-        }
+        AddVictories(GameMode.easy, 4);
         Load("ChoiceScene");
         Assert.Contains("[Medium] (off)", Screen);
 
@@ -99,10 +98,7 @@ public class RuleTests : GameTest
     [Fact]
     public void Gameover_CountsADefeatAndDoesNotShowAStoredAchievementAgain()
     {
-        for (int i = 0; i < 5; i++)
-        {
-            Storage.AddVictory(GameMode.easy);
-        }
+        AddVictories(GameMode.easy, 5);
         Storage.SetAchievementUnlock(0, true);
         Data.mode = GameMode.easy;
         Data.winner = GamePlayer.pc;
