@@ -25,11 +25,6 @@ namespace UnityEngine
         /// </summary>
         public static string scene { get; private set; }
 
-        public static IReadOnlyList<GameObject> Roots
-        {
-            get { return roots; }
-        }
-
         /// <summary>
         /// SceneManager.LoadScene(name) destroys every root not kept and calls build.
         /// </summary>
