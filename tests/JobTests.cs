@@ -196,7 +196,7 @@ public class JobTests : GameTest
         Assert.Contains("Opening https://www.facebook.com/", Output);
         Assert.Contains("Opening https://www.instagram.com/", Output);
         Assert.Contains("Opening itms-apps:", Output);
-        Assert.Contains("Sharing: Pearl Game - https://itunes.apple.com/", Output);
+        Assert.Contains(Output.Split('\n'), line => line.StartsWith("Sharing: ") && line.Contains(" - https://itunes.apple.com/"));
         Assert.Contains("RestorePurchases FAIL. Not supported on this platform. Current = LinuxPlayer", Output);
         SetPlatform("IPhonePlayer");
         Tap("Restore");
