@@ -475,13 +475,13 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Shuffles in place, swapping each element with a lower index chosen by Random.Range(0, i),
-    /// whose upper bound is exclusive.
+    /// Shuffles in place, swapping each element with an index up to its own chosen by
+    /// Random.Range(0, i + 1), whose upper bound is exclusive.
     /// </summary>
     public static void Shuffle(int[] a)
     {
         for (int i = a.Length - 1; i > 0; --i) {
-            int j = Random.Range(0, i);
+            int j = Random.Range(0, i + 1);
             int tmp = a[i];
             a[i] = a[j];
             a[j] = tmp;

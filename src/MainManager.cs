@@ -59,8 +59,7 @@ public class MainManager : MonoBehaviour
     {
         PlayAudioButton();
 
-        // The music button's interactable state is the only record of the toggle; this code does
-        // not persist it through Storage.
+        // AudioManager's Play and Stop persist the toggle through Storage.
         if (buttonMusic.IsInteractable()) {
             buttonMusic.interactable = false;
             AudioManager.instance.Stop();

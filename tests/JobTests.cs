@@ -100,6 +100,16 @@ public class JobTests : GameTest
         Assert.Contains(Data.winner == GamePlayer.player ? "TextGameover: YOU WIN" : "TextGameover: YOU LOSE", Screen);
         Tap("Replay");
         Assert.DoesNotContain("[CloseTutorial]", Screen);
+
+        // The PC takes its pearls in an order where the last may also stay last.
+        bool kept = false;
+        for (int i = 0; i < 100 && !kept; i++)
+        {
+            int[] order = { 0, 1, 2, 3 };
+            GameManager.Shuffle(order);
+            kept = order[3] == 3;
+        }
+        Assert.True(kept);
     }
 
     [Fact]
