@@ -74,15 +74,15 @@ public class PcAI
     public static Move MovePC(GameMode mode, int[] counts)
     {
         Step res = new Step(-1, 0);
-        int[] pounts = System.Array.FindAll(counts, c => c > 0);
-        System.Array.Sort(pounts);
+        int[] sortedCounts = System.Array.FindAll(counts, c => c > 0);
+        System.Array.Sort(sortedCounts);
         switch (mode)
         {
             case GameMode.easy:
-                res = MoveRandom(pounts);
+                res = MoveRandom(sortedCounts);
                 break;
             case GameMode.medium:
-                res = CheckBaseCase(pounts);
+                res = CheckBaseCase(sortedCounts);
                 if (IsNullStep(res))
                 {
                     // Random.Range on ints excludes the upper bound, so medium picks random play
@@ -90,20 +90,20 @@ public class PcAI
                     int random = Random.Range(0, 2);
                     if (random == 0)
                     {
-                        res = MoveRandom(pounts);
+                        res = MoveRandom(sortedCounts);
                     }
                     else
                     {
-                        res = CheckAdvancedCase(pounts);
+                        res = CheckAdvancedCase(sortedCounts);
                         if (IsNullStep(res) && IsNullStep(res))
                         {
-                            res = MoveRandom(pounts);
+                            res = MoveRandom(sortedCounts);
                         }
                     }
                 }
                 break;
             case GameMode.hard:
-                res = CheckBaseCase(pounts);
+                res = CheckBaseCase(sortedCounts);
                 if (IsNullStep(res))
                 {
                     // Hard plays randomly one time in three; extreme never does unless no rule or
@@ -111,33 +111,33 @@ public class PcAI
                     int random = Random.Range(0, 3);
                     if (random == 0)
                     {
-                        res = MoveRandom(pounts);
+                        res = MoveRandom(sortedCounts);
                     }
                     else
                     {
-                        res = CheckAdvancedCase(pounts);
+                        res = CheckAdvancedCase(sortedCounts);
                         if (IsNullStep(res))
                         {
-                            res = FindData(pounts);
+                            res = FindData(sortedCounts);
                             if (IsNullStep(res))
                             {
-                                res = MoveRandom(pounts);
+                                res = MoveRandom(sortedCounts);
                             }
                         }
                     }
                 }
                 break;
             case GameMode.extreme:
-                res = CheckBaseCase(pounts);
+                res = CheckBaseCase(sortedCounts);
                 if (IsNullStep(res))
                 {
-                    res = CheckAdvancedCase(pounts);
+                    res = CheckAdvancedCase(sortedCounts);
                     if (IsNullStep(res))
                     {
-                        res = FindData(pounts);
+                        res = FindData(sortedCounts);
                         if (IsNullStep(res))
                         {
-                            res = MoveRandom(pounts);
+                            res = MoveRandom(sortedCounts);
                         }
                     }
                 }
@@ -146,8 +146,8 @@ public class PcAI
         if (IsValidStep(res))
         {
             // Rows with equal counts are interchangeable, so the first row holding that count is
-            // enough. Every value in pounts comes from counts, so a row is always found.
-            int index = FindRowByCount(pounts[res.index], counts);
+            // enough. Every value in sortedCounts comes from counts, so a row is always found.
+            int index = FindRowByCount(sortedCounts[res.index], counts);
             return new Move(index, res.count);
         }
         return NullMove();
@@ -229,8 +229,7 @@ public class PcAI
     {
         if (counts.Length == 1)
         {
-            int elementIndex = 0;
-            return new Step(elementIndex, counts[elementIndex] - 1);
+            return new Step(0, counts[0] - 1);
         }
         return NullStep();
     }

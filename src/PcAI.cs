@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds an index and a count; it has no other use in this code.
+/// A move on PcAI's sorted copy of the counts: take count pearls from the row at index.
 /// </summary>
 public struct Step
 {
