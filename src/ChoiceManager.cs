@@ -84,10 +84,10 @@ public class ChoiceManager : MonoBehaviour
             icon.SetActive(interactable);
         }
 
-        GameObject lockk = button.transform.Find("Lock").gameObject;
-        if (lockk != null)
+        GameObject lockIcon = button.transform.Find("Lock").gameObject;
+        if (lockIcon != null)
         {
-            lockk.SetActive(!interactable);
+            lockIcon.SetActive(!interactable);
         }
 
         GameObject image = button.transform.Find("Image").gameObject;
