@@ -50,7 +50,7 @@ public class AchievementManager : MonoBehaviour
 
 	void CreateAchievement(string title, string description, string score, Sprite sprite, bool completed)
 	{
-		GameObject achievementObject = Instantiate(achievementPrefab) as GameObject;
+		GameObject achievementObject = Instantiate(achievementPrefab);
 		achievementObject.transform.SetParent(GameObject.Find("AchievementContainer").transform);
 		// SetParent keeps world position by default, which can alter scale, so scale is reset to
 		// one.

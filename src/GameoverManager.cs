@@ -174,7 +174,7 @@ public class GameoverManager : MonoBehaviour
 
     GameObject CreateAchievement(string title, string description, string score, Sprite sprite, bool completed, bool animated = false)
     {
-        GameObject go = Instantiate(achievementPrefab) as GameObject;
+        GameObject go = Instantiate(achievementPrefab);
         // Requires an object named AchievementContainer and the prefab children Title,
         // Description, Score, Image and Completed.
         go.transform.SetParent(GameObject.Find("AchievementContainer").transform);
@@ -183,7 +183,7 @@ public class GameoverManager : MonoBehaviour
         go.transform.Find("Description").GetComponent<Text>().text = description;
         go.transform.Find("Score").GetComponent<Text>().text = score;
         go.transform.Find("Image").GetComponent<Image>().sprite = sprite;
-        go.transform.transform.localPosition = new Vector3(0, 0, 0);
+        go.transform.localPosition = new Vector3(0, 0, 0);
 
         if (completed) {
             go.transform.Find("Completed").gameObject.SetActive(true);
